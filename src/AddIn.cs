@@ -5,6 +5,8 @@ namespace OBDEDEX.DWGImport
     using System.IO;
     using System.Reflection;
     using System.Resources;
+    using System.Windows.Forms;
+    using Microsoft.VisualBasic;
     using SpaceClaim.Api.V4;
     using SpaceClaim.Api.V4.Extensibility;
 
@@ -77,9 +79,31 @@ namespace OBDEDEX.DWGImport
             ((Command)sender).IsEnabled = true;
         }
 
+        public void Register_Executing(object sender, EventArgs e)
+        {
+            MessageBox.Show(Register(Interaction.InputBox("Registration key:", "Register")), "Register");
+        }
+
+        public static string Register(string key)
+        {
+            if (key.Length == 0) return "Please enter a registration key.";
+            return LicenceServer.Register(key) ? "Registered." : "The licence server refused the key.";
+        }
+
         public void About_Updating(object sender, EventArgs e)
         {
             ((Command)sender).IsEnabled = true;
+        }
+
+        public void About_Executing(object sender, EventArgs e)
+        {
+            MessageBox.Show(AboutText(), "About");
+        }
+
+        public static string AboutText()
+        {
+            AssemblyName name = Assembly.GetExecutingAssembly().GetName();
+            return name.Name + " " + name.Version;
         }
 
         private void InitializeImport()
