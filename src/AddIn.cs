@@ -117,8 +117,8 @@ namespace OBDEDEX.DWGImport
             // The cast to Image fails if the "Import" resource is missing or is some other type.
             // The same holds for the Help, Register and About images.
             command.Image = (Image)Resources.GetObject("Import");
-            command.Updating += new EventHandler<EventArgs>(Import_Updating);
-            command.Executing += new EventHandler<EventArgs>(Import_Executing);
+            command.Updating += Import_Updating;
+            command.Executing += Import_Executing;
         }
 
         private void InitializeHelp()
@@ -128,8 +128,8 @@ namespace OBDEDEX.DWGImport
             command.Hint = "Click to display the DWG Import for SpaceClaim help file";
             command.Journal = false;
             command.Image = (Image)Resources.GetObject("Help");
-            command.Updating += new EventHandler<EventArgs>(Help_Updating);
-            command.Executing += new EventHandler<EventArgs>(Help_Executing);
+            command.Updating += Help_Updating;
+            command.Executing += Help_Executing;
         }
 
         private void InitializeRegister()
@@ -139,8 +139,8 @@ namespace OBDEDEX.DWGImport
             command.Hint = "Click to register your copy of DWG Import for SpaceClaim";
             command.Journal = false;
             command.Image = (Image)Resources.GetObject("Register");
-            command.Updating += new EventHandler<EventArgs>(Register_Updating);
-            command.Executing += new EventHandler<EventArgs>(Register_Executing);
+            command.Updating += Register_Updating;
+            command.Executing += Register_Executing;
         }
 
         private void InitializeAbout()
@@ -150,8 +150,8 @@ namespace OBDEDEX.DWGImport
             command.Hint = "Click to display the DWG Import for SpaceClaim about box";
             command.Journal = false;
             command.Image = (Image)Resources.GetObject("About");
-            command.Updating += new EventHandler<EventArgs>(About_Updating);
-            command.Executing += new EventHandler<EventArgs>(About_Executing);
+            command.Updating += About_Updating;
+            command.Executing += About_Executing;
         }
 
         private static ResourceManager Resources
